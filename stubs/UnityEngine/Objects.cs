@@ -196,7 +196,10 @@ namespace UnityEngine
 		internal static string nextLevel;
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
-		/// <summary>Every scene object is destroyed and the scene's builder makes the new ones.</summary>
+		/// <summary>
+		/// Every scene object is destroyed and the scene's builder makes the new ones, which start
+		/// at once, as they would before the scene's first frame.
+		/// </summary>
 		public static void Load(string scene)
 		{
 			foreach (GameObject g in objects)
@@ -207,6 +210,7 @@ namespace UnityEngine
 			Application.loadedLevelName = scene;
 			Console.WriteLine("scene " + scene);
 			scenes[scene]();
+			Start(objects.ToList());
 		}
 
 		public static void Frame(float step)
@@ -214,11 +218,7 @@ namespace UnityEngine
 			Time.deltaTime = step * Time.timeScale;
 			Time.time += Time.deltaTime;
 			List<GameObject> live = objects.ToList();
-			foreach (MonoBehaviour b in Behaviours(live))
-				if (!b.started) {
-					b.started = true;
-					Call(b, "Start");
-				}
+			Start(live);
 			Physics2D.Step(live);
 			foreach (MonoBehaviour b in Behaviours(live))
 				if (b.started)
@@ -244,6 +244,15 @@ namespace UnityEngine
 				nextLevel = null;
 				Load(level);
 			}
+		}
+
+		static void Start(List<GameObject> live)
+		{
+			foreach (MonoBehaviour b in Behaviours(live))
+				if (!b.started) {
+					b.started = true;
+					Call(b, "Start");
+				}
 		}
 
 		static void Doom(GameObject g)
