@@ -127,8 +127,9 @@ public static class Scenes
 		body.With<Rigidbody2D> ().With<Animator> ().With<SpriteRenderer> ().With<guardMovement> ().With<guardSeeking> ();
 		body.With<guardBehaviour> (b => b.collisionLayer = 1 << LayerMask.NameToLayer ("Default") | 1 << LayerMask.NameToLayer ("Player"));
 		make ("exclamationmark", parent: body).With<exlamationmarkScript> ().SetActive (false);
-		make ("2DLight", parent: body).With<lightScript> ().With<CircleCollider2D> (c => {
-			c.radius = 3f;
+		// The guard walks along its -up, so its light lies that way: a circle 0.5 to 4.5 units ahead.
+		make ("2DLight", y: -2.5f, parent: body).With<lightScript> ().With<CircleCollider2D> (c => {
+			c.radius = 2f;
 			c.isTrigger = true;
 		});
 		return body;

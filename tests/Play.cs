@@ -24,5 +24,22 @@ static class Play
 		}
 	}
 
+	/// <summary>
+	/// A LevelGen of that size and guard count, with those upgrades, after the frame in which its
+	/// nodes start.
+	/// </summary>
+	public static PlayerScript Level (int size, int guards, params string[] upgrades)
+	{
+		Start ();
+		foreach (string upgrade in upgrades) {
+			typeof(PersistentScript).GetField (upgrade).SetValue (null, true);
+		}
+		PersistentScript.size = size;
+		PersistentScript.guardAmount = guards;
+		Engine.Load ("LevelGen");
+		Engine.Frame (1f / 30f);
+		return Get<PlayerScript> ("Player");
+	}
+
 	public static T Get<T> (string name) => GameObject.Find (name).GetComponent<T> ();
 }

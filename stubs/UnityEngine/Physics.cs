@@ -35,6 +35,8 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>How far from its centre this collider reaches at most.</summary>
+		internal abstract float reach { get; }
 		/// <summary>The point of this collider nearest to p.</summary>
 		internal abstract Vector3 Closest(Vector3 p);
 		/// <summary>How far along the ray this collider starts: 0 from inside, infinity when missed.</summary>
@@ -54,6 +56,7 @@ namespace UnityEngine
 	public class CircleCollider2D : Collider2D
 	{
 		public float radius = 0.5f;
+		internal override float reach => radius;
 
 		internal override Vector3 Closest(Vector3 p)
 		{
@@ -75,6 +78,7 @@ namespace UnityEngine
 	public class BoxCollider2D : Collider2D
 	{
 		public Vector3 size = new Vector3(1, 1);
+		internal override float reach => size.magnitude / 2;
 
 		internal override Vector3 Closest(Vector3 p)
 		{
@@ -86,17 +90,18 @@ namespace UnityEngine
 		{
 			Vector3 c = transform.position;
 			float near = 0, far = float.PositiveInfinity;
-			foreach (var (start, step, half) in new[] { (origin.x - c.x, direction.x, size.x / 2), (origin.y - c.y, direction.y, size.y / 2) }) {
-				if (step == 0) {
-					if (Math.Abs(start) > half)
-						return float.PositiveInfinity;
-					continue;
-				}
-				float t1 = (-half - start) / step, t2 = (half - start) / step;
-				near = Math.Max(near, Math.Min(t1, t2));
-				far = Math.Min(far, Math.Max(t1, t2));
-			}
-			return near <= far ? near : float.PositiveInfinity;
+			return Slab(origin.x - c.x, direction.x, size.x / 2, ref near, ref far) && Slab(origin.y - c.y, direction.y, size.y / 2, ref near, ref far) && near <= far ? near : float.PositiveInfinity;
+		}
+
+		/// <summary>Narrows [near, far] to where the ray lies within half of the centre on one axis.</summary>
+		static bool Slab(float start, float step, float half, ref float near, ref float far)
+		{
+			if (step == 0)
+				return Math.Abs(start) <= half;
+			float t1 = (-half - start) / step, t2 = (half - start) / step;
+			near = Math.Max(near, Math.Min(t1, t2));
+			far = Math.Min(far, Math.Max(t1, t2));
+			return true;
 		}
 	}
 
@@ -136,12 +141,20 @@ namespace UnityEngine
 			direction = direction.normalized;
 			var hit = new RaycastHit2D();
 			foreach (Collider2D c in colliders)
-				if (!c.isTrigger && (layerMask & 1 << c.gameObject.layer) != 0 && !c.gameObject.destroyed && c.gameObject.activeInHierarchy) {
+				if (!c.isTrigger && (layerMask & 1 << c.gameObject.layer) != 0 && Near(c, origin, direction, distance) && !c.gameObject.destroyed && c.gameObject.activeInHierarchy) {
 					float t = c.Cast(origin, direction);
 					if (t <= distance && (hit.collider == null || t < hit.distance))
 						hit = new RaycastHit2D { collider = c, distance = t, point = origin + direction * t };
 				}
 			return hit;
+		}
+
+		/// <summary>A quick test that leaves out colliders that lie well off the ray.</summary>
+		static bool Near(Collider2D c, Vector3 origin, Vector3 direction, float distance)
+		{
+			Vector3 to = c.transform.position - origin;
+			float along = to.x * direction.x + to.y * direction.y;
+			return along >= -c.reach && along <= distance + c.reach && Math.Abs(to.x * direction.y - to.y * direction.x) <= c.reach;
 		}
 
 		internal static void Clear()
@@ -159,7 +172,7 @@ namespace UnityEngine
 			var touching = new HashSet<(Collider2D, Collider2D)>();
 			foreach (Collider2D a in colliders.Where(c => c.body != null).ToList())
 				foreach (Collider2D b in colliders)
-					if (a.root != b.root && (a.isTrigger || b.isTrigger || !ignored.Contains(Pair(a, b))) && a.Overlaps(b))
+					if (Vector3.Distance(a.transform.position, b.transform.position) < a.reach + b.reach && a.root != b.root && a.Overlaps(b) && (a.isTrigger || b.isTrigger || !ignored.Contains(Pair(a, b))))
 						touching.Add(Pair(a, b));
 			foreach (var (a, b) in touching) {
 				bool trigger = a.isTrigger || b.isTrigger;
