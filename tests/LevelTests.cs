@@ -80,11 +80,11 @@ public class LevelTests
 	[InlineData (-1, false)]
 	public void PickpocketingAPassiveGuardPaysOnceWithTheKeyChance (int keyChance, bool key)
 	{
-		PlayerScript player = Play.Level (11, 1);
-		GameObject guard = GameObject.FindGameObjectWithTag ("Guard");
+		PlayerScript player = Play.Level (11, 0);
+		GameObject guard = Play.Guard (5, 5);
 		player.keyChance = keyChance;
 		Play.Do ("wait 0.1");
-		player.transform.position = guard.transform.position + guard.transform.up * 0.9f;
+		MoveTo (player, guard.transform.position.x - 0.9f, 5);
 		Play.Do ("press actionButton", "release actionButton", "press actionButton", "release actionButton");
 		Assert.Equal (20, player.money);
 		Assert.Equal (key, player.hasKey);

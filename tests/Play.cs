@@ -41,5 +41,8 @@ static class Play
 		return Get<PlayerScript> ("Player");
 	}
 
+	/// <summary>A guard placed by hand at (x, y), walking toward +x; it starts in the next frame.</summary>
+	public static GameObject Guard (float x, float y) => (GameObject)UnityEngine.Object.Instantiate (Resources.Load ("Prefabs/guard"), new Vector3 (x, y), Quaternion.Euler (0, 0, 90));
+
 	public static T Get<T> (string name) => GameObject.Find (name).GetComponent<T> ();
 }
