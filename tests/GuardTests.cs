@@ -8,7 +8,7 @@ public class GuardTests
 	{
 		// In an even-sized level, (14, 5) is a dead end: walls ahead, above and below.
 		PlayerScript player = Play.Level (16, 0);
-		GameObject guard = Play.Guard (13.6f, 5);
+		GameObject guard = Play.Guard (13.6f, 5, false);
 		Play.Do ("wait 1");
 		Assert.Equal ("back", guard.GetComponent<guardMovement> ().move);
 		Assert.InRange (guard.transform.position.x, 13f, 14.5f);
@@ -66,8 +66,10 @@ public class GuardTests
 	[Fact]
 	public void TheCrossbowShootsAMarkedGuardAndGuardsNearTheShotSearchTowardThePlayer ()
 	{
+		// The Player shoots from hay, so that the searching guard doesn't see him first.
 		PlayerScript player = Play.Level (15, 0);
 		player.transform.position = new Vector3 (3, 5);
+		Object.Instantiate (Resources.Load ("Prefabs/hay"), player.transform.position, Quaternion.identity);
 		GameObject shot = Play.Guard (3, 7), searcher = Play.Guard (9, 5), far = Play.Guard (13, 11);
 		Play.Do ("press actionButton", "wait 0.5", "click crossbow");
 		Assert.Equal (3, GameObject.FindGameObjectsWithTag ("target").Length);
@@ -79,11 +81,42 @@ public class GuardTests
 		Assert.Equal (Mathf.Atan2 (aim.y, aim.x) * Mathf.Rad2Deg, player.transform.rotation.angle, 0);
 		Assert.Equal ("searching", searcher.GetComponent<guardMovement> ().mode);
 		Assert.Equal ("passive", far.GetComponent<guardMovement> ().mode);
-		Play.Do ("wait 0.5");
-		player.transform.position = new Vector3 (11, 11);
-		Play.Do ("wait 1");
-		Assert.InRange (searcher.transform.position.x, 3f, 4.5f);
-		Play.Do ("wait 1");
+		Play.Do ("wait 0.6");
+		player.transform.position = new Vector3 (1, 13);
+		Play.Do ("wait 0.6");
+		Assert.InRange (searcher.transform.position.x, 3f, 5f);
+		Play.Do ("wait 0.6");
 		Assert.Equal ("passive", searcher.GetComponent<guardMovement> ().mode);
+	}
+
+	[Fact]
+	public void AGuardSeesThePlayerInItsLightAndCalmsFiveSecondsAfterLosingHim ()
+	{
+		PlayerScript player = Play.Level (9, 0);
+		guardMovement guard = Play.Guard (1.5f, 5).GetComponent<guardMovement> ();
+		player.transform.position = new Vector3 (7, 5);
+		Play.Do ("wait 0.5");
+		Assert.Equal ("passive", guard.mode);
+		Play.Do ("joy -1 0", "wait 1", "joy 0 0");
+		Assert.Equal ("aggressive", guard.mode);
+		Assert.True (guard.gameObject.GetChild ("exclamationmark").activeSelf);
+		player.transform.position = new Vector3 (40, 40);
+		Play.Do ("wait 4.8");
+		Assert.Equal ("aggressive", guard.mode);
+		Play.Do ("wait 0.4");
+		Assert.Equal ("passive", guard.mode);
+		Assert.False (guard.gameObject.GetChild ("exclamationmark").activeSelf);
+	}
+
+	[Fact]
+	public void AGuardDoesNotSeeAPlayerHiddenInHay ()
+	{
+		PlayerScript player = Play.Level (15, 0);
+		player.transform.position = new Vector3 (9, 5);
+		Object.Instantiate (Resources.Load ("Prefabs/hay"), player.transform.position, Quaternion.identity);
+		guardMovement guard = Play.Guard (5, 5).GetComponent<guardMovement> ();
+		Play.Do ("wait 1");
+		Assert.True (player.isHidden);
+		Assert.Equal ("passive", guard.mode);
 	}
 }

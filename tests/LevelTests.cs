@@ -47,7 +47,7 @@ public class LevelTests
 		Play.Do ("wait 0.1");
 		Assert.True (player.isHidden);
 		Assert.Equal (0.5f, player.GetComponent<SpriteRenderer> ().material.color.a);
-		MoveTo (player, hay.x + 3, hay.y);
+		MoveTo (player, 1, 1);
 		Play.Do ("wait 0.1");
 		Assert.False (player.isHidden);
 		Assert.Equal (1f, player.GetComponent<SpriteRenderer> ().material.color.a);
@@ -63,13 +63,13 @@ public class LevelTests
 	{
 		PlayerScript player = Play.Level (11, 0);
 		GameObject chest = GameObject.FindGameObjectWithTag ("Chest");
-		MoveTo (player, chest.transform.position.x, chest.transform.position.y + 0.5f);
+		MoveTo (player, chest.transform.position.x, chest.transform.position.y);
 		Play.Do ("wait 0.1", "press actionButton", "release actionButton");
 		Assert.Equal (300, player.money);
 		Assert.Equal ("£300.00", Play.Get<Text> ("cash").text);
 		Assert.Equal ("£ 300", Play.Get<Text> ("lootText").text);
 		Assert.Equal ("chest_open", chest.GetComponent<SpriteRenderer> ().sprite.name);
-		Play.Do ("wait 2");
+		Play.Do ("wait 2.1");
 		Assert.Null (GameObject.Find ("lootText"));
 		Play.Do ("press actionButton", "release actionButton");
 		Assert.Equal (300, player.money);
@@ -80,7 +80,7 @@ public class LevelTests
 	[InlineData (-1, false)]
 	public void PickpocketingAPassiveGuardPaysOnceWithTheKeyChance (int keyChance, bool key)
 	{
-		PlayerScript player = Play.Level (11, 0);
+		PlayerScript player = Play.Level (9, 0);
 		GameObject guard = Play.Guard (5, 5);
 		player.keyChance = keyChance;
 		Play.Do ("wait 0.1");

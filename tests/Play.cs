@@ -41,8 +41,16 @@ static class Play
 		return Get<PlayerScript> ("Player");
 	}
 
-	/// <summary>A guard placed by hand at (x, y), walking toward +x; it starts in the next frame.</summary>
-	public static GameObject Guard (float x, float y) => (GameObject)UnityEngine.Object.Instantiate (Resources.Load ("Prefabs/guard"), new Vector3 (x, y), Quaternion.Euler (0, 0, 90));
+	/// <summary>
+	/// A guard placed by hand at (x, y), walking toward +x; it starts in the next frame. Unless told
+	/// otherwise it is a tutorial guard, which keeps to its line instead of turning at random.
+	/// </summary>
+	public static GameObject Guard (float x, float y, bool tutorial = true)
+	{
+		var guard = (GameObject)UnityEngine.Object.Instantiate (Resources.Load ("Prefabs/guard"), new Vector3 (x, y), Quaternion.Euler (0, 0, 90));
+		guard.GetComponent<guardMovement> ().tutorial = tutorial;
+		return guard;
+	}
 
 	public static T Get<T> (string name) => GameObject.Find (name).GetComponent<T> ();
 }
