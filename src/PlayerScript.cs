@@ -236,8 +236,9 @@ public class PlayerScript : MonoBehaviour
 			if (Application.loadedLevelName == "TestScene"){
 				StartCoroutine (showText ("£ " + small.ToString() + " + 1 bullet"));
 				ammo++;
+			}else{
+				StartCoroutine (showText ("£ " + small.ToString()));
 			}
-			StartCoroutine (showText ("£ " + small.ToString()));
 			Sprite newSprite = Resources.Load<Sprite> ("Sprites/chest_open");
 			chest.GetComponent<SpriteRenderer> ().sprite = newSprite;
 			chest.GetComponent<chestScript> ().wasOpened = true;

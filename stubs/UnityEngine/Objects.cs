@@ -15,7 +15,8 @@ namespace UnityEngine
 		internal bool destroyed;
 		public string name;
 
-		static bool Alive(Object o) => o is not null && !o.destroyed;
+		/// <summary>A component goes with its object.</summary>
+		static bool Alive(Object o) => o is not null && !o.destroyed && !(o is Component c && c.gameObject.destroyed);
 		public static implicit operator bool(Object o) => Alive(o);
 		public static bool operator ==(Object a, Object b) => Alive(a) ? ReferenceEquals(a, b) : !Alive(b);
 		public static bool operator !=(Object a, Object b) => !(a == b);
