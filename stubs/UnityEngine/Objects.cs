@@ -35,8 +35,8 @@ namespace UnityEngine
 		static GameObject Clone(GameObject original, Transform parent)
 		{
 			var copy = new GameObject(original.name) { tag = original.tag, layer = original.layer, activeSelf = original.activeSelf };
-			copy.transform.parent = parent;
-			parent?.children.Add(copy.transform);
+			if (parent != null)
+				copy.transform.SetParent(parent);
 			copy.transform.localPosition = original.transform.localPosition;
 			copy.transform.localRotation = original.transform.localRotation;
 			copy.transform.localScale = original.transform.localScale;
