@@ -415,11 +415,11 @@ public class PlayerScript : MonoBehaviour
 				camera.isRunning = false;
 			}
 		}
-		// The action fires only on release, once the timer holds at least 0.02 s. A shorter press
-		// resets the timer without acting.
+		// The action fires only on release, once the timer holds at least 0.02 s. A shorter press,
+		// or a hold that opened the menu, resets the timer without acting.
 		if (runActionTimer) {
 			actionTimer += Time.deltaTime;
-		} else if (actionTimer >= 0.02f) {
+		} else if (actionTimer >= 0.02f && !actionMenuOpen) {
 			actionTimer = 0f;
 			doAction ();
 		} else {

@@ -109,13 +109,17 @@ public class LevelTests
 	public void AHoldOpensTheSlowedActionMenuWithToolCountsAndATapClosesIt ()
 	{
 		PlayerScript player = Play.Level (11, 0);
+		GameObject chest = GameObject.FindGameObjectWithTag ("Chest");
+		MoveTo (player, chest.transform.position.x, chest.transform.position.y);
 		player.ammo = 0;
-		Play.Do ("press actionButton", "wait 0.5");
+		Play.Do ("wait 0.1", "press actionButton", "wait 1");
 		Assert.True (player.actionMenuOpen);
 		Assert.Equal (0.1f, Time.timeScale);
 		Assert.Equal (("0", "1"), (Play.Get<Text> ("ammo").text, Play.Get<Text> ("bombs").text));
 		Assert.Equal ((0.3f, 1f), (Play.Get<Image> ("crossbow").color.a, Play.Get<Image> ("smokeBomb").color.a));
-		Play.Do ("release actionButton", "press actionButton");
+		Play.Do ("release actionButton");
+		Assert.Equal (0, player.money);
+		Play.Do ("press actionButton");
 		Assert.False (player.actionMenuOpen);
 		Assert.Equal (1f, Time.timeScale);
 	}
