@@ -7,7 +7,7 @@ public class pathFinding : MonoBehaviour {
     public nodeProps target;
     
 	// Use this for initialization
-	void Start () {
+	void Awake () {
         nodes = new List<nodeProps>();
         searching = false;
     }

@@ -22,6 +22,16 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void ANodeThatStartsBeforeThePathFinderIsKept ()
+	{
+		Play.Start ();
+		Object.Instantiate (Resources.Load ("Prefabs/node"), new Vector3 (1, 1), Quaternion.identity);
+		pathFinding manager = new GameObject ("GameManager").AddComponent<pathFinding> ();
+		Engine.Frame (1f / 30f);
+		Assert.Single (manager.nodes);
+	}
+
+	[Fact]
 	public void TheJoystickMovesAndTurnsThePlayerWithSoundAndSprintSpeedsUpAndZoomsOut ()
 	{
 		PlayerScript player = Play.Level (11, 0);

@@ -50,6 +50,7 @@ namespace UnityEngine
 			}
 			foreach (Transform child in original.transform.children)
 				Clone(child.gameObject, copy.transform);
+			Engine.Send(copy, "Awake");
 			return copy;
 		}
 
@@ -81,6 +82,8 @@ namespace UnityEngine
 		{
 			var component = new T { gameObject = this };
 			components.Add(component);
+			if (component is MonoBehaviour behaviour && !Engine.loadingAsset)
+				Engine.Call(behaviour, "Awake");
 			return component;
 		}
 
@@ -273,7 +276,7 @@ namespace UnityEngine
 				Call(b, message, argument);
 		}
 
-		static void Call(MonoBehaviour b, string message, object argument = null)
+		internal static void Call(MonoBehaviour b, string message, object argument = null)
 		{
 			if (!methods.TryGetValue((b.GetType(), message), out MethodInfo method))
 				methods[(b.GetType(), message)] = method = b.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
