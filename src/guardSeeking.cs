@@ -69,6 +69,7 @@ public class guardSeeking : MonoBehaviour {
 				Debug.Log(e);
 			}
 			curNode.fScore = Mathf.Round((curNode.gScore + curNode.hScore) * 10.0f) / 10.0f;
+			curNode.State = nodeProps.NodeState.Untested;
 		}
 		sortListByF(localNodes);
 		search = false;
@@ -119,7 +120,7 @@ public class guardSeeking : MonoBehaviour {
 				player.GetComponent<PlayerScript>().hasShot = false;
 				search = false;
 				mapped = false;
-				return Vector3.zero;
+				return currentPoint;
 			}
 		}
 
@@ -131,8 +132,12 @@ public class guardSeeking : MonoBehaviour {
 		Vector3 currentPosPath;
 		currentPosPath = new Vector3(Mathf.Round(transform.position.x), Mathf.Round(transform.position.y));
 		currentNode = getNode (currentPosPath);
+		if (currentNode == null) {
+			return;
+		}
+		currentNode.State = nodeProps.NodeState.Closed;
 		openNodes = new List<nodeProps>();
-		curIndex = 1;
+		curIndex = 0;
 
 		//h&g scores, f scores & sorting
 		for (int i=0; i<=localNodes.Count; i++) {
@@ -143,17 +148,20 @@ public class guardSeeking : MonoBehaviour {
 
 
 			List<nodeProps> options = new List<nodeProps>();
-			if (nodeleft != null) {
+			if (nodeleft != null && nodeleft.State != nodeProps.NodeState.Closed) {
 				options.Add(nodeleft);
 			}
-			if (noderight != null) {
+			if (noderight != null && noderight.State != nodeProps.NodeState.Closed) {
 				options.Add(noderight);
 			}
-			if (nodeup != null) {
+			if (nodeup != null && nodeup.State != nodeProps.NodeState.Closed) {
 				options.Add(nodeup);
 			}
-			if (nodedown != null) {
+			if (nodedown != null && nodedown.State != nodeProps.NodeState.Closed) {
 				options.Add(nodedown);
+			}
+			if (options.Count == 0) {
+				break;
 			}
 
 			sortListByF(options);

@@ -1,5 +1,8 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 public class GuardTests
 {
@@ -118,5 +121,37 @@ public class GuardTests
 		Play.Do ("wait 1");
 		Assert.True (player.isHidden);
 		Assert.Equal ("passive", guard.mode);
+	}
+
+	[Fact]
+	public void ASearchPathStartsAtTheNextNodeAndGoesRoundAPillar ()
+	{
+		// The Player hides at (2, 3): one guard is a step away, one has the pillar (2, 4) between
+		// them, and one stands in the pillar (4, 4), on no node. The first two walk their paths
+		// without turning back and end them within 40 frames.
+		PlayerScript player = Play.Level (15, 0);
+		player.transform.position = new Vector3 (2, 3);
+		Object.Instantiate (Resources.Load ("Prefabs/hay"), player.transform.position, Quaternion.identity);
+		GameObject[] guards = { Play.Guard (3, 3), Play.Guard (2, 5), Play.Guard (4, 4) };
+		Play.Do ("wait 0.1");
+		TextWriter output = Console.Out, log = new StringWriter ();
+		Console.SetOut (log);
+		foreach (GameObject guard in guards) {
+			guard.GetComponent<guardSeeking> ().search = true;
+		}
+		Engine.Frame (1f / 30f);
+		Console.SetOut (output);
+		Assert.DoesNotContain ("guardSeeking.Update", log.ToString ());
+		player.transform.position = new Vector3 (1, 13);
+		Vector3[] ends = new Vector3[2];
+		for (int frame = 0; frame < 40; frame++) {
+			Engine.Frame (1f / 30f);
+			for (int i = 0; i < ends.Length; i++) {
+				if (ends[i] == Vector3.zero && guards[i].GetComponent<guardMovement> ().mode == "passive") {
+					ends[i] = guards[i].transform.position;
+				}
+			}
+		}
+		Assert.All (ends, end => Assert.InRange (Vector3.Distance (end, new Vector3 (2, 3)), 0f, 0.6f));
 	}
 }
