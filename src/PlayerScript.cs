@@ -283,6 +283,8 @@ public class PlayerScript : MonoBehaviour
 		// Empty tools stay visible but are dimmed to 0.3 alpha.
 		if (ammo <= 0) {
 			crossbowButton.GetComponent<Image> ().color = new Vector4(crossbowButton.GetComponent<Image> ().color.r,crossbowButton.GetComponent<Image> ().color.g, crossbowButton.GetComponent<Image> ().color.b, 0.3f);
+		} else {
+			crossbowButton.GetComponent<Image> ().color = new Vector4(crossbowButton.GetComponent<Image> ().color.r,crossbowButton.GetComponent<Image> ().color.g, crossbowButton.GetComponent<Image> ().color.b, 1f);
 		}
 		if (smokeBombs <= 0){
 			smokeBombButton.GetComponent<Image> ().color = new Vector4(smokeBombButton.GetComponent<Image> ().color.r,smokeBombButton.GetComponent<Image> ().color.g, smokeBombButton.GetComponent<Image> ().color.b, 0.3f);
@@ -367,7 +369,9 @@ public class PlayerScript : MonoBehaviour
 		// time.
 		if (smokeBombTimer >= smokeDuration) {
 			usedSmokeBomb = false;
-			isHidden = false;
+			if (!inHay) {
+				isHidden = false;
+			}
 			smokeBombTimer = 0f;
 			GameObject[] list = GameObject.FindGameObjectsWithTag ("Guard");
 			foreach (GameObject item in list)
