@@ -112,9 +112,7 @@ public class guardBehaviour : MonoBehaviour {
         	player.GetComponent<PlayerAudio>().playShoot();
         	playerScript.ammo -= 1;
 			playerScript.canShoot = false;
-			DestroyObject (this.gameObject); 
 	        Destroy (this.gameObject); 
-	        DestroyImmediate(this.gameObject);
         }
 	}
 

@@ -56,8 +56,6 @@ namespace UnityEngine
 
 		/// <summary>Takes effect at the end of the frame.</summary>
 		public static void Destroy(Object obj) => Engine.doomed.Add((GameObject)obj);
-		public static void DestroyObject(Object obj) => Destroy(obj);
-		public static void DestroyImmediate(Object obj) => Destroy(obj);
 	}
 
 	public class GameObject : Object
