@@ -76,9 +76,3 @@ namespace UnityEngine.UI
 		public Events.UnityEvent onClick = new Events.UnityEvent();
 	}
 }
-
-namespace UnityEngine.SceneManagement
-{
-	/// <summary>Holds the namespace that mapClick imports; no member is called.</summary>
-	public static class SceneManager { }
-}
