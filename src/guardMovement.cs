@@ -86,7 +86,7 @@ public class guardMovement : MonoBehaviour {
 					}
 					canChange = false;
 					move = "right";
-					StartCoroutine (WaitAndPrint ());
+					StartCoroutine (DirectionChangeDelay ());
 				}
 
 				else if (!left && right && forward && back && canChange && !tutorial) {
@@ -96,7 +96,7 @@ public class guardMovement : MonoBehaviour {
 						rotateSpeed = 20;
 					}
 					move = "left";
-					StartCoroutine (WaitAndPrint ());
+					StartCoroutine (DirectionChangeDelay ());
 				}
 
 				else if (!forward && back && right && left && canChange) {
@@ -106,7 +106,7 @@ public class guardMovement : MonoBehaviour {
 					}
 					move = "forward";
 					Debug.Log ("forward");
-					StartCoroutine (WaitAndPrint());
+					StartCoroutine (DirectionChangeDelay());
 				}
 
 				else if (!back && forward && right && left && canChange) {
@@ -116,7 +116,7 @@ public class guardMovement : MonoBehaviour {
 					}
 					move = "back";
 					Debug.Log ("back");
-					StartCoroutine (WaitAndPrint());
+					StartCoroutine (DirectionChangeDelay());
 				}
 
 
@@ -150,7 +150,7 @@ public class guardMovement : MonoBehaviour {
 								move = randMove;
 							}
 						}
-						StartCoroutine(WaitAndPrint());
+						StartCoroutine(DirectionChangeDelay());
 					}
 				}
 			}
@@ -185,7 +185,7 @@ public class guardMovement : MonoBehaviour {
 					float angle1 = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
 					transform.position = Vector3.MoveTowards(transform.position, target, speed * Time.deltaTime);
 					if (seeing || hearing || collided || canTurn) {
-						float turnSpeed = (rotateSpeed * speed);
+						float turnSpeed = rotateSpeed * speed;
 						if (turnSpeed == 0) {
 							turnSpeed = 3.5f;
 						}
@@ -268,10 +268,9 @@ public class guardMovement : MonoBehaviour {
 		return string.Empty;
 	}
 
-	IEnumerator WaitAndPrint()
+	IEnumerator DirectionChangeDelay()
     {
-        float localDelay = delay/speed;
-        yield return new WaitForSeconds(localDelay);
+        yield return new WaitForSeconds(delay/speed);
         rotateSpeed = rotateSpeedOG;
 		lastDirection = move;
 		canChange = true;
