@@ -231,13 +231,13 @@ public class PlayerScript : MonoBehaviour
 	public void doAction(){
 		
 		if (chest && !chest.GetComponent<chestScript> ().wasOpened) {
-			decimal small = 300m;
+			decimal chestLoot = 300m;
 			money += 300;
 			if (Application.loadedLevelName == "TestScene"){
-				StartCoroutine (showText ("£ " + small.ToString() + " + 1 bullet"));
+				StartCoroutine (showText ("£ " + chestLoot.ToString() + " + 1 bullet"));
 				ammo++;
 			}else{
-				StartCoroutine (showText ("£ " + small.ToString()));
+				StartCoroutine (showText ("£ " + chestLoot.ToString()));
 			}
 			Sprite newSprite = Resources.Load<Sprite> ("Sprites/chest_open");
 			chest.GetComponent<SpriteRenderer> ().sprite = newSprite;
@@ -248,7 +248,7 @@ public class PlayerScript : MonoBehaviour
 			animator.SetTrigger ("Pickpocket");
 			GetComponent<PlayerAudio> ().playPickpocket ();
 			money += 20;
-			decimal smol = 20m;
+			decimal pickpocketLoot = 20m;
 			bool foundKey = false;
 			// No second key is rolled while one is held.
 			if (Random.Range (0, 10) <= keyChance && !hasKey) {
@@ -260,9 +260,9 @@ public class PlayerScript : MonoBehaviour
 			// Marks the guard as robbed whether or not a key dropped, so each guard pays once.
 			targetGuard.GetComponent<guardBehaviour> ().wasPickpocketed = true;
 			if (foundKey) {
-				StartCoroutine (showText ("£ " + smol.ToString() + " + Key"));		
+				StartCoroutine (showText ("£ " + pickpocketLoot.ToString() + " + Key"));		
 			} else {
-				StartCoroutine (showText ("£ " + smol.ToString()));	
+				StartCoroutine (showText ("£ " + pickpocketLoot.ToString()));	
 			}
 		}
 		// Unlocking hides the door and clears the reference, because a deactivated door never
@@ -439,12 +439,12 @@ public class PlayerScript : MonoBehaviour
 
 		// Movement
 
-		var v3 = new Vector3 (VirtualJoystickRegion.VJRnormals.x,
+		var direction = new Vector3 (VirtualJoystickRegion.VJRnormals.x,
 			VirtualJoystickRegion.VJRnormals.y, 0);
 
 		// This first value of isMoving comes from the joystick only, and the position check below
 		// overrides it.
-		if (v3 == Vector3.zero) {
+		if (direction == Vector3.zero) {
 			animator.SetTrigger ("stopMoving");
 			isMoving = false;
 		} else {
@@ -452,18 +452,18 @@ public class PlayerScript : MonoBehaviour
 		}
 
 		// enact movement
-		transform.GetComponent<Rigidbody2D> ().velocity = new Vector3 (v3.x * speed, v3.y * speed, v3.z);
+		transform.GetComponent<Rigidbody2D> ().velocity = new Vector3 (direction.x * speed, direction.y * speed, direction.z);
 
 		// Any change in position, including being pushed, counts as moving and clears hiding
 		// unless the player is in hay or smoke.
-		Vector3 change = transform.position;
+		Vector3 posNow = transform.position;
 
-		if (change != lastPos) {
+		if (posNow != lastPos) {
 			isMoving = true;
 		} else {
 			isMoving = false;
 		}
-		lastPos = change;
+		lastPos = posNow;
 
 		if (isMoving) {
 			animator.SetBool ("isWalking", true);
@@ -507,7 +507,7 @@ public class PlayerScript : MonoBehaviour
 				}
 
 				soundCircle = (GameObject)Instantiate (Resources.Load ("Prefabs/soundCircle"));
-					soundCircle.transform.localScale = new Vector3 (0f, 0f, 0f);
+					soundCircle.transform.localScale = Vector3.zero;
 					makeSound = true;
 					soundCircle.transform.position = new Vector2 (transform.position.x, transform.position.y);
 		}
@@ -518,7 +518,7 @@ public class PlayerScript : MonoBehaviour
 			Color soundColor = soundCircle.GetComponent<SpriteRenderer> ().color;
 			soundColor.a -= Time.deltaTime;
 			soundCircle.GetComponent<SpriteRenderer> ().color = soundColor;
-			if (soundCircle.transform.localScale.x >= (soundBubbleScale / 1f)) {
+			if (soundCircle.transform.localScale.x >= soundBubbleScale) {
 				makeSound = false;
 				soundCircle.GetComponent<SpriteRenderer> ().color = soundColor;
 			}
@@ -551,11 +551,11 @@ public class PlayerScript : MonoBehaviour
 
 	// Method to show loot notification
 
-	IEnumerator showText(string t){
+	IEnumerator showText(string text){
 		// Shows the loot message for 2 seconds. Overlapping calls share one text object, and the
 		// first to finish hides it.
 		lootText.SetActive (true);
-		lootText.GetComponent<Text> ().text = t;
+		lootText.GetComponent<Text> ().text = text;
 		yield return new WaitForSeconds (2);
 		lootText.SetActive (false);
 	}
