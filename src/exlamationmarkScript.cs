@@ -15,6 +15,6 @@ public class exlamationmarkScript : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		transform.rotation = Quaternion.Euler (0, 0, 0);
+		transform.rotation = Quaternion.identity;
 	}
 }

@@ -77,7 +77,7 @@ public class guardBehaviour : MonoBehaviour {
         }
 
         if (hit2 && canHear) {
-        	if (hit2.collider.tag == "Player" && player.GetComponent<PlayerScript>().sprinting && hit2.distance <= soundTriggerDistance && player.GetComponent<PlayerScript>().isMoving) {
+        	if (hit2.collider.tag == "Player" && playerScript.sprinting && hit2.distance <= soundTriggerDistance && playerScript.isMoving) {
         		movement.hearing = true;
         		movement.mode = "aggressive";
         		transform.gameObject.GetChild("exclamationmark").SetActive(true);
@@ -120,7 +120,7 @@ public class guardBehaviour : MonoBehaviour {
 	{
 		if (playerScript.canShoot && canSee) {
 			playerScript.hasShot = true;
-			player.GetComponent<PlayerScript>().faceTarget(gameObject);
+			playerScript.faceTarget(gameObject);
 			player.GetComponent<Animator>().SetTrigger("Shoot");
 
 			playerScript.closeActionMenu();

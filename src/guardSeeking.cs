@@ -37,12 +37,11 @@ public class guardSeeking : MonoBehaviour {
 			search = false;
 		}
 		if (mapped) {
-			Vector3 charNow;
-			charNow = startMoving();
+			Vector3 nextPoint = startMoving();
 
-			Vector3 dir = (charNow - transform.position).normalized;
+			Vector3 dir = (nextPoint - transform.position).normalized;
 			float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
-			transform.position = Vector3.MoveTowards(transform.position, charNow, 2 * Time.deltaTime);
+			transform.position = Vector3.MoveTowards(transform.position, nextPoint, 2 * Time.deltaTime);
 			transform.localRotation = Quaternion.Slerp(transform.localRotation, Quaternion.Euler(0, 0, angle+90), 3.5f * Time.deltaTime);
 		} 
 
@@ -101,7 +100,7 @@ public class guardSeeking : MonoBehaviour {
 
 		if (listMax > 100) {
 			GetComponent<guardMovement>().mode = "passive";
-    		player.GetComponent<PlayerScript>().hasShot = false;
+    		player.hasShot = false;
 			search = false;
 			mapped = false;
 		}
@@ -117,7 +116,7 @@ public class guardSeeking : MonoBehaviour {
 			}
 			else {
 				GetComponent<guardMovement>().mode = "passive";
-				player.GetComponent<PlayerScript>().hasShot = false;
+				player.hasShot = false;
 				search = false;
 				mapped = false;
 				return currentPoint;
@@ -129,8 +128,7 @@ public class guardSeeking : MonoBehaviour {
 
 	void startPath () {
 
-		Vector3 currentPosPath;
-		currentPosPath = new Vector3(Mathf.Round(transform.position.x), Mathf.Round(transform.position.y));
+		Vector3 currentPosPath = new Vector3(Mathf.Round(transform.position.x), Mathf.Round(transform.position.y));
 		currentNode = getNode (currentPosPath);
 		if (currentNode == null) {
 			return;

@@ -12,9 +12,7 @@ public class lootTextScript : MonoBehaviour {
 		
 	}
 
-	public string fillText(decimal m, string i) {
-		string final;
-		final = m.ToString() + " + " + i;
-		return final;
+	public string fillText(decimal money, string item) {
+		return money.ToString() + " + " + item;
 	}
 }
